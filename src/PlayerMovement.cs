@@ -54,8 +54,7 @@ public class PlayerMovement : MonoBehaviour
 
         if(transform.position.y < bottomBound)
         {
-            // Destroy takes effect at end of frame, so the lines below still run.
-            Destroy(gameObject);
+            gameObject.SetActive(false);
             gameOver = true;
             Debug.Log("Game Over!");
         }

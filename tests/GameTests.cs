@@ -70,12 +70,13 @@ public class GameTests
     }
 
     [Fact]
-    public void AFallEndsTheRound()
+    public void AFallEndsTheRoundAndRBringsThePlayerBack()
     {
         Frames(75, KeyCode.A, KeyCode.S);
         Assert.True(Position.y < -4);
-        Assert.Contains("Game Over!", output.ToString());
-        Assert.True(player.gameOver && !Game.Player.activeInHierarchy);
+        AssertRoundOverThenBackWithR();
+        Frames(1, KeyCode.Space);
+        Assert.True(Position.y > 0);
     }
 
     [Fact]
