@@ -82,7 +82,7 @@ public class GameTests
     [Fact]
     public void AHazardEndsTheRoundUntilR()
     {
-        Frames(109);
+        Frames(124);
         Assert.Empty(Hazards);
         Assert.Equal(22, Pieces);
         AssertRoundOverThenBackWithR();
