@@ -67,7 +67,7 @@ public static class Game
 
     static bool Near(float a, float b) => Math.Abs(a - b) <= 0.5f;
 
-    // Then the physics: falling, the jump, landing at y 0 over a piece, and collisions.
+    // Then the physics: falls, jumps, landing at y 0 over a piece, and collisions.
     public static void Frame(params KeyCode[] keys)
     {
         const float step = 0.1f;

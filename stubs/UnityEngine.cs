@@ -33,13 +33,13 @@ public static class Engine
         fresh.ForEach(s => { s.started = true; s.Call("Start"); });
         foreach (var s in scripts) if (s.gameObject.activeInHierarchy) s.Call("Update");
         Time.time += deltaTime;
-        // Invokes and coroutines due; the margin is for float sums.
+        // Invokes and coroutines due, with a margin for float sums.
         while (timers.Where(t => t.at <= Time.time + 0.001f).OrderBy(t => t.at).FirstOrDefault() is { run: not null } due)
         {
             timers.Remove(due);
             if (objects.Contains(due.owner.gameObject)) due.run();
         }
-        objects.RemoveAll(dead.Contains);
+        objects.RemoveAll(g => dead.Contains(g) || dead.Contains(g.transform.parent?.gameObject));
         dead.Clear();
     }
 }

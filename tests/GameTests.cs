@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// One class: the engine's state is static. The scene's fixed seed keeps the player's piece for ten seconds.
+// One class: the engine's state is static. The scene's fixed seed keeps the player's piece for 10 s.
 public class GameTests
 {
     System.IO.StringWriter output = new();
