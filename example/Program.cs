@@ -22,7 +22,7 @@ public static class Game
         }
     }
 
-    public static GameObject[] Tagged(string tag) => GameObject.FindGameObjectsWithTag(tag);
+    public static GameObject[] Tagged(string tag) => GameObject.live.Where(g => g.tag == tag).ToArray();
 
     public static void Scene()
     {
@@ -67,6 +67,8 @@ public static class Game
 
     static bool Near(float a, float b) => Math.Abs(a - b) <= 0.5f;
 
+    static void Touch(GameObject other) => Player.GetComponent<PlayerMovement>().Call("OnCollisionEnter2D", new Collision2D(other));
+
     // Then the physics: falls, jumps, landing at y 0 over a piece, and collisions.
     public static void Frame(params KeyCode[] keys)
     {
@@ -76,15 +78,15 @@ public static class Game
         var body = Player.GetComponent<Rigidbody2D>();
         var p = Player.transform.position;
         var piece = Tagged("Platforms").FirstOrDefault(g => Near(g.transform.position.x, p.x));
-        body.velocity.y += Physics.gravity.y * step;
+        body.velocity.y += Physics2D.gravity.y * step;
         p.y += body.velocity.y * step;
         var lands = piece != null && Player.transform.position.y >= 0 && p.y <= 0;
         if (lands) body.velocity.y = p.y = 0;
         Player.transform.position = p;
-        if (lands && !touching) Player.SendMessage("OnCollisionEnter2D", new Collision2D(piece));
+        if (lands && !touching) Touch(piece);
         touching = lands;
         foreach (var h in Tagged("CircleofDoom"))
             if (Player.activeSelf && Near(h.transform.position.x, p.x) && Near(h.transform.position.y, p.y))
-                Player.SendMessage("OnCollisionEnter2D", new Collision2D(h));
+                Touch(h);
     }
 }

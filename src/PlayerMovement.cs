@@ -24,7 +24,7 @@ public class PlayerMovement : MonoBehaviour
     void Start()
     {
         playerRb2D = GetComponent<Rigidbody2D>();
-        Physics.gravity *= gravityModifier;
+        Physics2D.gravity *= gravityModifier;
     }
 
     // Update is called once per frame
@@ -48,6 +48,10 @@ public class PlayerMovement : MonoBehaviour
                 if (Input.GetKey(KeyCode.LeftControl) || Input.GetKey(KeyCode.S))
                 {
                  isCrouching = true;
+                 ChangeSpriteAndCollider();
+                }
+                else if (crouchingCollider.enabled)
+                {
                  ChangeSpriteAndCollider();
                 }
         }

@@ -18,7 +18,6 @@ public static class Engine
         timers.Clear();
         Time.time = 0;
         Input.held = new();
-        Physics.gravity = new(0, -9.81f, 0);
         Random.random = new(0);
     }
 
@@ -28,9 +27,7 @@ public static class Engine
         Input.held = new(keys);
         Time.deltaTime = deltaTime;
         var scripts = GameObject.live.SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
-        var fresh = scripts.FindAll(s => !s.started);
-        fresh.ForEach(s => s.Call("Awake"));
-        fresh.ForEach(s => { s.started = true; s.Call("Start"); });
+        foreach (var s in scripts.FindAll(s => !s.started)) { s.started = true; s.Call("Awake"); s.Call("Start"); }
         foreach (var s in scripts) if (s.gameObject.activeInHierarchy) s.Call("Update");
         Time.time += deltaTime;
         // Invokes and coroutines due, with a margin for float sums.
@@ -68,7 +65,6 @@ public class GameObject : Object
     public bool activeInHierarchy => activeSelf && Engine.objects.Contains(this) && (transform.parent?.gameObject.activeInHierarchy ?? true);
     internal static IEnumerable<GameObject> live => Engine.objects.Where(g => g.activeInHierarchy);
     public static GameObject Find(string name) => live.FirstOrDefault(g => g.name == name);
-    public static GameObject[] FindGameObjectsWithTag(string tag) => live.Where(g => g.tag == tag).ToArray();
     public void SetActive(bool value) => activeSelf = value;
     public bool CompareTag(string tag) => this.tag == tag;
     public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
@@ -79,8 +75,6 @@ public class GameObject : Object
         components.Add(component);
         return component;
     }
-
-    public void SendMessage(string method, object value) => components.OfType<MonoBehaviour>().ToList().ForEach(s => s.Call(method, value));
 
     internal GameObject Copy(Transform parent)
     {
@@ -165,6 +159,6 @@ public static class Input
 }
 
 public static class Time { public static float time, deltaTime; }
-public static class Physics { public static Vector3 gravity; }
+public static class Physics2D { public static Vector3 gravity = new(0, -9.81f, 0); }
 public static class Debug { public static void Log(object message) => Console.WriteLine(message); }
 public static class Random { internal static System.Random random; public static int Range(int min, int max) => random.Next(min, max); }

@@ -62,9 +62,11 @@ public class GameTests
     {
         Frames(2, KeyCode.S);
         Assert.Equal("crouching100", Pose);
+        Frames(1);
+        Assert.Equal("idling010", Pose);
         Frames(1, KeyCode.Space);
         Frames(1, KeyCode.LeftControl);
-        Assert.Equal("jumping100", Pose);
+        Assert.Equal("jumping010", Pose);
         Frames(11);
         Assert.Equal((0, "idling010"), (Position.y, Pose));
     }
