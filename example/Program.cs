@@ -31,7 +31,7 @@ public static class Game
         // Prefabs stay inactive.
         var platform = Make("Platform", y: -1);
         platform.SetActive(false);
-        platform.AddComponent<DecayingPlayforms>();
+        platform.AddComponent<DecayingPlatforms>();
         for (var x = -12; x <= 12; x++) Make("Piece", x, -1, platform).tag = "Platforms";
         var hazard = Make("CircleofDoom");
         hazard.SetActive(false);

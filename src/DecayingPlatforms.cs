@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class DecayingPlayforms : MonoBehaviour
+public class DecayingPlatforms : MonoBehaviour
 {
     private PlayerMovement playerMovementScript;
     private Vector3 _originalPosition;
