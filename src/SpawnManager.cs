@@ -41,12 +41,10 @@ public class SpawnManager : MonoBehaviour
     {
         if (!playerMovementScript.gameOver)
         {
-            float playerPosition = this.player.transform.position.y;
             var newObject = Instantiate(objectToSpawn);
             // Spawns at x = 14 at the player's current height, so hazards drift left into the
             // player.
-            Vector3 randomSpawnPosition = new Vector2(14, playerPosition);
-            newObject.transform.position = randomSpawnPosition;
+            newObject.transform.position = new Vector2(14, player.transform.position.y);
             spawnInterval = 1.5f;
         }
     }
